@@ -415,11 +415,11 @@ namespace Play_Legend_Checkliste
             {
                 var levelText = level.Replace("[", "").Replace("]", "");
 
-                int numColoredImages = dropData[level].Count(item => item.Value); 
+                int droppedItems = dropData[level].Count(item => item.Value); 
                 int totalItems = dropData[level].Count;
                 // The double cast keeps the division from becoming integer division, which would
                 // round every partial level down to 0.
-                int percentage = (int)Math.Round((double)numColoredImages / totalItems * 100);
+                int percentage = (int)Math.Round((double)droppedItems / totalItems * 100);
 
                 var displayedContent = levelText ?? ""; 
 
