@@ -421,7 +421,7 @@ namespace Play_Legend_Checkliste
                 // round every partial level down to 0.
                 int percentage = (int)Math.Round((double)droppedItems / totalItems * 100);
 
-                var displayedContent = levelText ?? ""; 
+                var displayedContent = levelText; 
 
                 if (percentage >= 0)
                 {
@@ -548,7 +548,7 @@ namespace Play_Legend_Checkliste
             var existingCheckbox = FindCheckbox(level, itemName);
             if (existingCheckbox != null)
             {
-                existingCheckbox.Content = itemName ?? ""; 
+                existingCheckbox.Content = itemName; 
                 existingCheckbox.Foreground = GetRarityColor(rarity);
                 existingCheckbox.IsChecked = dropData[level][itemName];
             }
@@ -581,7 +581,7 @@ namespace Play_Legend_Checkliste
         {
             var checkbox = new CheckBox
             {
-                Content = itemName ?? "",
+                Content = itemName,
                 IsChecked = dropData[level][itemName],
                 Margin = new Thickness(15, 0, 0, 0),
                 Foreground = GetRarityColor(rarity),
@@ -629,7 +629,7 @@ namespace Play_Legend_Checkliste
                
                 // GetRarity maps every item to some Rarity, so each item lands in exactly one
                 // section.
-                foreach (Rarity rarity in Enum.GetValues(typeof(Rarity)).Cast<Rarity>())
+                foreach (Rarity rarity in Enum.GetValues(typeof(Rarity)))
                 {
                     var itemsInSection = dropData[selectedLevel]
                         .Where(item => GetRarity(item.Key) == rarity);
@@ -705,7 +705,7 @@ namespace Play_Legend_Checkliste
 
             foreach (var level in dropData.Keys)
             {
-                lines.Add(level ?? ""); 
+                lines.Add(level); 
 
                 foreach (var item in dropData[level])
                 {
